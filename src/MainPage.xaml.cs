@@ -341,15 +341,13 @@ namespace SimpleBaseConverter
             else if (format == TextFormat.Unicode)
             {
                 var text = editorTextToTranslate.Text;
-                int value;
                 for (int i = 0; i < text.Length; i++)
                 {
                     try
                     {
                         // Each UTF-16 unit is stored separately, so a surrogate pair adds two
                         // codes.
-                        value = Convert.ToInt32(text[i]);
-                        lstTextToTranslateInts.Add(value);
+                        lstTextToTranslateInts.Add(Convert.ToInt32(text[i]));
                     }
                     catch
                     {
@@ -398,7 +396,6 @@ namespace SimpleBaseConverter
             focusCount = 0;
 
             var pickerFrom = pckrFrom.SelectedItem;
-            var pickerTo = pckrTo.SelectedItem;
 
             btnCopyResults.IsVisible = false;
             // Changing the input format clears the text, because text in the old format would not
@@ -452,7 +449,6 @@ namespace SimpleBaseConverter
             isError = false;
 
             var pickerTo = pckrTo.SelectedItem;
-            var pickerFrom = pckrFrom.SelectedItem;
 
             lblPickerTo.Text = pickerTo.ToString();
 
