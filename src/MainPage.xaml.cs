@@ -57,10 +57,10 @@ namespace SimpleBaseConverter
 
         List<int>  lstTextToTranslateInts     = new List<int>();
         /// <summary>
-        /// Input codes are split on character 32 (space) and character 43 ('+'), matching the note
-        /// shown for decimal and hex input.
+        /// Input codes are split on space and '+', matching the note shown for decimal and hex
+        /// input.
         /// </summary>
-        char[]     delimiters                 = new char[] { (char)32, (char)43 };
+        char[]     delimiters                 = new char[] { ' ', '+' };
         /// <summary>
         /// Matches the Base64 type switch; true keeps only the low byte of each code, false writes
         /// all four bytes.
@@ -160,13 +160,13 @@ namespace SimpleBaseConverter
                     {
                         // Each code becomes one UTF-16 char, so values above 0xFFFF are cut to
                         // their low 16 bits.
-                        lblResult.Text += ((char)(val)).ToString();
+                        lblResult.Text += ((char)val).ToString();
                     }
                     break;
                 case TextFormat.Decimal:
                     foreach (int val in lstTextToTranslateInts)
                     {
-                        lblResult.Text += (val).ToString();
+                        lblResult.Text += val.ToString();
                         // A separator follows every value, including the last one, so "hi" with
                         // Space gives "104 105 ". The copy button trims that trailing space.
                         if ((ResultDelimiter)pckrDelimiters.SelectedItem != ResultDelimiter.None)
@@ -201,7 +201,7 @@ namespace SimpleBaseConverter
 
                     foreach (int val in lstTextToTranslateInts)
                     {
-                        input += ((char)(val)).ToString();
+                        input += ((char)val).ToString();
                     }
 
 
