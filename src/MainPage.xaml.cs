@@ -520,7 +520,7 @@ namespace SimpleBaseConverter
 
         void editorTextToTranslate_Focused(object sender, FocusEventArgs e)
         {
-            var pickerFormFirstSelection = pckrFrom.SelectedItem;
+            var pickerFromFirstSelection = (TextFormat)pckrFrom.SelectedItem;
 
             // Since (focused) events fire first before (selections) and second at time of selection, change
             // count to ignore editor focus event changes
@@ -530,9 +530,9 @@ namespace SimpleBaseConverter
             // When editor is first focused and placehoder is showing, remove placeholder text
             if (focusCount == 1)
             {
-                if ((TextFormat)pickerFormFirstSelection == TextFormat.Decimal ||
-                 (TextFormat)pickerFormFirstSelection == TextFormat.Hex ||
-                   (TextFormat)pickerFormFirstSelection == TextFormat.Base64)
+                if (pickerFromFirstSelection == TextFormat.Decimal ||
+                 pickerFromFirstSelection == TextFormat.Hex ||
+                   pickerFromFirstSelection == TextFormat.Base64)
                 {
                     // Clearing the editor raises TextChanged with focusCount already 1, which
                     // hides the translate button.
